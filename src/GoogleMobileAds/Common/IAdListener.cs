@@ -1,0 +1,14 @@
+using GoogleMobileAds.Api;
+
+namespace GoogleMobileAds.Common
+{
+    internal interface IAdListener
+    {
+        void FireAdLoaded();
+        void FireAdFailedToLoad(string message);
+        void FireAdOpened();
+        void FireAdClosing();
+        void FireAdClosed();
+        void FireAdLeftApplication();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class IntroLoad : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		Application.LoadLevel("level1");
+	}
+	
+}

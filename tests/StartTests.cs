@@ -1,0 +1,15 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests : GameTest {
+	[Fact]
+	public void theGameStartsFromTheIntroAndShowsTheMainMenu () {
+		start();
+		Assert.Equal("level1", Application.loadedLevelName);
+		Assert.True(script<Animator>("ScrollMainMenu").GetBool("main_menu_open"));
+		Assert.False(host.obj("BtnPause").activeSelf);
+		Assert.False(host.obj("HeroStatusBar").activeSelf);
+		Assert.Equal(GameController.EXECUTION_MENU, gameController.getGameExecutionMode());
+		Assert.True(script<AudioSource>("AudioIntro").isPlaying);
+	}
+}

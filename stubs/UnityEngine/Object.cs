@@ -38,6 +38,7 @@ namespace UnityEngine
 			return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
 		}
 
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return base.Equals(o); }
 		public override int GetHashCode() { return base.GetHashCode(); }

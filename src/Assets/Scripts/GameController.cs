@@ -140,6 +140,7 @@ public class GameController : MonoBehaviour {
 		poolHandler = GetComponent<PoolHandler>();
 		ultraSlashScript = GameObject.Find ("hero_whole_sprite").GetComponent<UltraSlashHandler>();
 		initialSetupScript = GetComponent<InitialSetup>(); 
+		sceneLighting = GameObject.Find("Directional Light").GetComponent<Light>();
 	
 
 		warningBubbleGameObj = GameObject.Find("WarningBubble");

@@ -905,6 +905,13 @@ public class PlayerController : MonoBehaviour
         jutsuBtnSlotList[1] = GameObject.FindGameObjectWithTag("JutsuBtn1").GetComponent<Button>();
         jutsuBtnSlotList[2] = GameObject.FindGameObjectWithTag("JutsuBtn2").GetComponent<Button>();
         ultraModeBtn = GameObject.Find("HeroStatusBar").GetComponent<Button>();
+        btnWeaponList = new Button[maxNumBtnWeapon];
+        btnWeaponCountTextList = new Text[maxNumBtnWeapon];
+        for (int i = 0; i < maxNumBtnWeapon; i++)
+        {
+            btnWeaponList[i] = GameObject.Find("BtnWeapon" + i).GetComponent<Button>();
+            btnWeaponCountTextList[i] = btnWeaponList[i].GetComponentInChildren<Text>();
+        }
 
         // setup buttons
         jutsuBtnSlotList[0].onClick.AddListener(() =>
@@ -918,6 +925,14 @@ public class PlayerController : MonoBehaviour
         jutsuBtnSlotList[2].onClick.AddListener(() =>
         {
             jutsuBtnTwoClicked();
+        });
+        btnWeaponList[0].onClick.AddListener(() =>
+        {
+            btnWeapon0Clicked();
+        });
+        btnWeaponList[1].onClick.AddListener(() =>
+        {
+            btnWeapon1Clicked();
         });
         ultraModeBtn.onClick.AddListener(() =>
         {

@@ -3,7 +3,7 @@ using Xunit;
 
 public class StartTests : GameTest {
 	[Fact]
-	public void theGameStartsFromTheIntroAndShowsTheMainMenu () {
+	public void theGameStartsFromTheIntroAndShowsTheMainMenuWithABanner () {
 		start();
 		Assert.Equal("level1", Application.loadedLevelName);
 		Assert.True(script<Animator>("ScrollMainMenu").GetBool("main_menu_open"));
@@ -11,5 +11,7 @@ public class StartTests : GameTest {
 		Assert.False(host.obj("HeroStatusBar").activeSelf);
 		Assert.Equal(GameController.EXECUTION_MENU, gameController.getGameExecutionMode());
 		Assert.True(script<AudioSource>("AudioIntro").isPlaying);
+		Assert.Contains("Ads: banner ninja-banner created, 320x50 at Bottom", log);
+		Assert.Contains("Ads: banner ninja-banner shown", log);
 	}
 }

@@ -24,6 +24,7 @@ public abstract class GameTest : IDisposable {
 			Application.persistentDataPath = saveDir;
 			FileHandler.writeJsonSaveFile(savedGame);
 		}
+		if(host != null) Assert.Empty(Engine.exceptions);
 		host = new GameHost(saveDir);
 	}
 

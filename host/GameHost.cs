@@ -94,13 +94,13 @@ public class GameHost {
 		if(c is Slider) return state + "value " + ((Slider)c).value + " of " + ((Slider)c).maxValue;
 		if(c is Button) return state + (((Button)c).interactable ? "interactable" : "not interactable");
 		if(c is Image) return state + "sprite " + (((Image)c).sprite == null ? "none" : ((Image)c).sprite.name);
-		if(c is Renderer) return (((Renderer)c).enabled ? "enabled" : "disabled") + " color " + (c is SpriteRenderer ? ((SpriteRenderer)c).color.ToString() : "");
+		if(c is SpriteRenderer) return (((Renderer)c).enabled ? "enabled" : "disabled") + " color " + ((SpriteRenderer)c).color;
 		if(c is Animator) return state + string.Join(", ", ((Animator)c).parameters.Select(p => p.Key + "=" + p.Value))
 			+ " triggers: " + string.Join(", ", ((Animator)c).triggers);
 		if(c is AudioSource) return state + (((AudioSource)c).isPlaying ? "playing" : "stopped") + " volume " + ((AudioSource)c).volume;
 		if(c is MonoBehaviour) return state + string.Join(", ", c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)
 			.Select(f => f.Name + "=" + show(f.GetValue(c))));
-		return state.Length > 0 ? state : "enabled";
+		return state.Length > 0 ? "disabled" : "enabled";
 	}
 
 	static string show (object value) {
@@ -118,7 +118,7 @@ public class GameHost {
 				case "wait": wait(float.Parse(words[1])); return null;
 				case "frames": frames(int.Parse(words[1])); return null;
 				case "click": return click(words[1]);
-				case "key": key(Enum.Parse<KeyCode>(words[1]), words.Length > 2 ? int.Parse(words[2]) : 1); return null;
+				case "key": key(Enum.Parse<KeyCode>(words[1], true), words.Length > 2 ? int.Parse(words[2]) : 1); return null;
 				case "touch": touch(float.Parse(words[1]), float.Parse(words[2]), Enum.Parse<TouchPhase>(words[3], true), words.Length > 4 ? int.Parse(words[4]) : 1); return null;
 				case "hit": return hit(words[1], words[2]);
 				case "find": return find(words[1]);

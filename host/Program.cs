@@ -4,7 +4,9 @@ using System.IO;
 
 public static class Program {
 	public static void Main (string[] args) {
-		GameHost host = new GameHost(args.Length > 0 ? args[0] : Directory.GetCurrentDirectory());
+		string saveDir = args.Length > 0 ? args[0] : Directory.GetCurrentDirectory();
+		Directory.CreateDirectory(saveDir);
+		GameHost host = new GameHost(saveDir);
 		string line;
 		while(!host.quit && (line = Console.ReadLine()) != null && line.Trim() != "quit"){
 			Console.WriteLine("> " + line);

@@ -113,6 +113,8 @@ public class SpecialMoveTests : GameTest {
 		Assert.Equal(1, FileHandler.readJsonSaveFile().dash1000Count);
 		Assert.Equal(GameController.EXECUTION_POWER_DASH, gameController.getGameExecutionMode());
 		Assert.Equal(20f, Time.timeScale);
+		host.key(KeyCode.Escape);
+		Assert.False(gameController.pauseGame);
 		host.wait(4.9f);
 		Assert.Equal(GameController.EXECUTION_POWER_DASH, gameController.getGameExecutionMode());
 		host.wait(0.2f);

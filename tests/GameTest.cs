@@ -40,6 +40,11 @@ public abstract class GameTest : IDisposable {
 		return host.obj(name).GetComponent<T>();
 	}
 
+	// the objects that the host's find lists
+	protected GameObject[] found (string text) {
+		return host.find(text).Split('\n').Select(line => host.obj(line.Split(' ')[0])).ToArray();
+	}
+
 	protected static string id (GameObject obj) {
 		return "#" + obj.GetInstanceID();
 	}

@@ -49,7 +49,7 @@ public class MenuTests : GameTest {
 		killZombies();
 		waitForText("Collect", 7.1f);
 
-		GameObject scroll = host.find("JutsuScroll").Split('\n').Select(line => host.obj(line.Split(' ')[0]))
+		GameObject scroll = found("JutsuScroll")
 			.First(o => o.name == "JutsuScroll" && o.transform.position.x > 0);
 		host.hit(id(scroll), "Hero");
 		waitForText("Cast", 12.1f);

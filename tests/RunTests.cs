@@ -71,7 +71,7 @@ public class RunTests : GameTest {
 		float x = zombie.transform.position.x;
 		Assert.Null(host.hit(id(zombie), "left_hand_katana"));
 		Assert.Equal(new Color(1, 0, 0, 1), zombie.GetComponent<SpriteRenderer>().color);
-		Text damage = Assert.Single(host.find("DamageObj").Split('\n').Select(line => host.obj(line.Split(' ')[0])),
+		Text damage = Assert.Single(found("DamageObj"),
 			o => o.transform.position.x == x).GetComponentInChildren<Text>();
 		Assert.Equal("1", damage.text);
 		host.frames(6);
@@ -121,8 +121,8 @@ public class RunTests : GameTest {
 		Assert.Equal(2, player.hpSlider.value);
 		Assert.Contains("ui_face_shake", script<Animator>("BarFace").triggers);
 		Assert.Contains("take_damage", script<Animator>("hero_face").triggers);
-		Assert.Contains(host.find("DamageObj").Split('\n'), line => line.EndsWith(heroPos.ToString())
-			&& host.obj(line.Split(' ')[0]).GetComponentInChildren<Text>().text == "-1");
+		Assert.Contains(found("DamageObj"), o => o.transform.position.Equals(heroPos)
+			&& o.GetComponentInChildren<Text>().text == "-1");
 		Assert.NotNull(host.hit("WoodLog", "hero_shadow"));
 		host.wait(1.6f);
 		Assert.Null(host.hit("WoodLog", "hero_shadow"));

@@ -66,7 +66,7 @@ public class SpecialMoveTests : GameTest {
 		host.frames(1);
 		host.click("JutsuBtn0");
 		Vector3[] zombies = pool.getActiveEnemies().Select(z => z.transform.position).ToArray();
-		GameObject strike = host.find("LightningStrike(Clone)").Split('\n').Select(line => host.obj(line.Split(' ')[0]))
+		GameObject strike = found("LightningStrike(Clone)")
 			.Single(o => o.transform.position.x > 0);
 		Assert.Contains(strike.transform.position, zombies);
 		Assert.True(strike.GetComponent<AudioSource>().isPlaying);

@@ -57,12 +57,24 @@ public class GameHost {
 		if(!target.activeInHierarchy) return name + " is not active";
 		if(!button.interactable) return name + " is not interactable";
 		if(button.image != null && !button.image.enabled) return name + " shows no image: nothing to tap";
+		if(!onScreen(target)) return name + " is off screen: nothing to tap";
 		try {
 			button.onClick.Invoke();
 		} catch(Exception e) {
 			Engine.report(e);
 		}
 		return null;
+	}
+
+	// the nearest Animator, on the button or a parent, shows it while main_menu_open; without one it must lie in the camera's view
+	static bool onScreen (GameObject target) {
+		for(Transform t = target.transform; t != null; t = t.parent){
+			Animator animator = t.GetComponent<Animator>();
+			if(animator != null) return animator.GetBool("main_menu_open");
+		}
+		Vector3 low = Camera.main.ScreenToWorldPoint(Vector3.zero), high = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
+		Vector3 at = target.transform.position;
+		return at.x >= low.x && at.x <= high.x && at.y >= low.y && at.y <= high.y;
 	}
 
 	public string hit (string a, string b) {

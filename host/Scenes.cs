@@ -1,5 +1,5 @@
-// The example host's scenes and prefabs: in Unity they come from scene files, here they are built in code as
-// ../shared/scene.md lists them. Every script comes from src/.
+// The example host's scenes and prefabs: in Unity they come from scene files, here they are built in code.
+// Every script comes from src/.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -188,6 +188,7 @@ public class RunTests : GameTest {
 
 		host.click("BtnPause");
 		Assert.True(gameController.pauseGame);
+		host.frames(12);
 		Assert.Null(host.click("MenuPause/BtnExit"));
 		host.frames(2);
 		Assert.Equal(GameController.EXECUTION_MENU, gameController.getGameExecutionMode());

@@ -136,7 +136,7 @@ public class GameHost {
 				case "find": return find(words[1]);
 				case "show": return show(string.Join(" ", words.Skip(1)));
 			}
-		} catch(Exception e) when(e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) {
+		} catch(Exception e) when(e is FormatException || e is OverflowException || e is ArgumentException || e is IndexOutOfRangeException) {
 			return "can't read \"" + line.Trim() + "\": " + e.Message;
 		}
 		return "unknown command " + words[0] + ": wait S, frames N, click NAME, key KEY [N], touch X Y PHASE [N], hit A B, find TEXT, show NAME, quit";

@@ -185,6 +185,12 @@ public class RunTests : GameTest {
 		Assert.Equal(10f, host.obj("MenuPause").transform.position.y);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(GameController.audioMainVolumeUp, script<AudioSource>("AudioMain").volume);
+		// a resume before the scroll is down sends it back up
+		host.key(KeyCode.Escape);
+		host.frames(1);
+		host.key(KeyCode.Escape);
+		host.frames(12);
+		Assert.Equal(10f, host.obj("MenuPause").transform.position.y);
 
 		host.click("BtnPause");
 		Assert.True(gameController.pauseGame);

@@ -157,7 +157,7 @@ public class TutorialHandler : MonoBehaviour {
 			tutorialText.text = text3;
 			if (Input.touchCount > 0) {
 				foreach (Touch touch in Input.touches) {
-					if (touch.position.x > Screen.width / 2) {
+					if (touch.position.x > Screen.width / 2 && touch.phase == TouchPhase.Began) {
 						playerCtrl.executeSwordSlash ();
 						attackCounter++;
 

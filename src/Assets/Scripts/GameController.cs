@@ -369,10 +369,10 @@ public class GameController : MonoBehaviour {
 	 */
 	public void togglePauseGame(){
 		if(pauseGame == false && menuMode == false && gameOver == false && powerDashMode == false) {
+			pauseGame = true;		
 			StartCoroutine(openScrollPause());
 			audioMenuSwoop.Play();	
 			audioMainLoop.volume = audioMainVolumeDown;
-			pauseGame = true;		
 			Time.timeScale = 0.0f;
 		} else if(pauseGame == true) {
 			pauseGame = false;
@@ -532,7 +532,7 @@ public class GameController : MonoBehaviour {
 	// open the pause menu
 	IEnumerator openScrollPause () {
 		menuPauseObj.transform.position = menuIdlePos;
-		while(menuPauseObj.transform.position.y > menuActivePos.y){
+		while(pauseGame && menuPauseObj.transform.position.y > menuActivePos.y){
 			menuPauseObj.transform.Translate(Vector3.down);
 			yield return null;
 		}
@@ -540,7 +540,7 @@ public class GameController : MonoBehaviour {
 
 	// close the pause menu
 	IEnumerator hideScrollPause () {
-		while(menuPauseObj.transform.position.y < menuIdlePos.y){
+		while(!pauseGame && menuPauseObj.transform.position.y < menuIdlePos.y){
 			menuPauseObj.transform.Translate(Vector3.up);
 			yield return null;
 		}
@@ -632,6 +632,9 @@ public class GameController : MonoBehaviour {
 	// spend one power dash and save the remaining count
 	public void activatePowerDash(){
 		SavedGame savedGame = initialSetupScript.getSavedGame();
+		if(savedGame.dash1000Count <= 0 || !getGameExecutionMode().Equals(EXECUTION_NORMAL)) {
+			return;
+		}
 		savedGame.dash1000Count--;
 		StartCoroutine(playerCtrlScript.activatePowerDash(100f));
 		FileHandler.writeJsonSaveFile (savedGame);

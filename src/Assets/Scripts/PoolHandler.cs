@@ -410,7 +410,7 @@ public class PoolHandler : MonoBehaviour
         }
 
         // pool for jutsuScroll
-        else if (returnedObj.name.Contains("JutsuScroll"))
+        else if (returnedObj.name.ToLower().Contains("jutsuscroll"))
         {
             JutsuScroll jutsuScript = returnedObj.GetComponentInChildren<JutsuScroll>();
             jutsuScript.setDisabledState();

@@ -192,7 +192,7 @@ public class ZombieNormal : MonoBehaviour
 
 		}
 		
-		else if(spawnChance <= lootChanceEnergy + (lootChanceScroll * spawnLootChance))
+		else if(spawnChance <= (lootChanceEnergy + lootChanceScroll) * spawnLootChance)
 		{ 
 			if(!playerCtrl.lootSpawnActive && !playerCtrl.checkJutsuSlotFull())
 			{
@@ -205,7 +205,7 @@ public class ZombieNormal : MonoBehaviour
 			}
 		}
 		
-		else if(spawnChance <= lootChanceEnergy + lootChanceScroll + (lootChanceHealth * spawnLootChance))
+		else if(spawnChance <= (lootChanceEnergy + lootChanceScroll + lootChanceHealth) * spawnLootChance)
 		{ 
 
 			//Indicator

@@ -289,6 +289,11 @@ public class PlayerController : MonoBehaviour
 
     public void executeSwordSlash()
     {
+        if (Time.time - lastTouchTime < touchCooldownLowerBound)
+        {
+            return;
+        }
+        lastTouchTime = Time.time;
         leftHandAnimation.SetTrigger("swing_sword");
         audioSwing.Play();
     }

@@ -70,10 +70,10 @@ public class TutorialHandler : MonoBehaviour {
 					if (touch.position.x < Screen.width / 3) {
 						switch (touch.phase) {
 						case TouchPhase.Began:
-							movementCtrl.heroTitlInitialPos = Camera.main.ScreenToWorldPoint (touch.position);
-							movementCtrl.heroTitlInitialPos.z = -2;
-							joystickBackground.transform.position = movementCtrl.heroTitlInitialPos;
-							joystickTop.transform.position = new Vector3 (movementCtrl.heroTitlInitialPos.x, movementCtrl.heroTitlInitialPos.y, movementCtrl.heroTitlInitialPos.z - 0.01f);
+							movementCtrl.heroTiltInitialPos = Camera.main.ScreenToWorldPoint (touch.position);
+							movementCtrl.heroTiltInitialPos.z = -2;
+							joystickBackground.transform.position = movementCtrl.heroTiltInitialPos;
+							joystickTop.transform.position = new Vector3 (movementCtrl.heroTiltInitialPos.x, movementCtrl.heroTiltInitialPos.y, movementCtrl.heroTiltInitialPos.z - 0.01f);
 							joystickBackground.GetComponent<SpriteRenderer>().enabled = true;
 							joystickTop.GetComponent<SpriteRenderer>().enabled = true;
 							break;
@@ -124,10 +124,10 @@ public class TutorialHandler : MonoBehaviour {
 					if (touch.position.x < Screen.width / 3) {
 						switch (touch.phase) {
 						case TouchPhase.Began:
-							movementCtrl.heroTitlInitialPos = Camera.main.ScreenToWorldPoint (touch.position);
-							movementCtrl.heroTitlInitialPos.z = -2;
-							joystickBackground.transform.position = movementCtrl.heroTitlInitialPos;
-							joystickTop.transform.position = new Vector3 (movementCtrl.heroTitlInitialPos.x, movementCtrl.heroTitlInitialPos.y, movementCtrl.heroTitlInitialPos.z - 0.01f);
+							movementCtrl.heroTiltInitialPos = Camera.main.ScreenToWorldPoint (touch.position);
+							movementCtrl.heroTiltInitialPos.z = -2;
+							joystickBackground.transform.position = movementCtrl.heroTiltInitialPos;
+							joystickTop.transform.position = new Vector3 (movementCtrl.heroTiltInitialPos.x, movementCtrl.heroTiltInitialPos.y, movementCtrl.heroTiltInitialPos.z - 0.01f);
 							joystickBackground.GetComponent<SpriteRenderer>().enabled = true;
 							joystickTop.GetComponent<SpriteRenderer>().enabled = true;
 							tutorialFlags [0] = true;

@@ -8,7 +8,7 @@ public class MovementController : MonoBehaviour
 	private GameObject joystickTop;
 	private GameObject joystickBackground;
 	private GameController gameController;
-	public Vector3 heroTitlInitialPos = new Vector3(-7f, -3f, 0);
+	public Vector3 heroTiltInitialPos = new Vector3(-7f, -3f, 0);
 	private GameObject heroGameObj;
 	private PlayerController playerCtrlScript;
 
@@ -53,10 +53,10 @@ public class MovementController : MonoBehaviour
 						switch (touch.phase) {
 						//When the user presses down on the screen, array index == 0
 						case TouchPhase.Began:
-							heroTitlInitialPos = Camera.main.ScreenToWorldPoint(touch.position);
-							heroTitlInitialPos.z = -2f;
-							joystickBackground.transform.position = heroTitlInitialPos;
-							joystickTop.transform.position = new Vector3(heroTitlInitialPos.x, heroTitlInitialPos.y, heroTitlInitialPos.z - 0.01f);
+							heroTiltInitialPos = Camera.main.ScreenToWorldPoint(touch.position);
+							heroTiltInitialPos.z = -2f;
+							joystickBackground.transform.position = heroTiltInitialPos;
+							joystickTop.transform.position = new Vector3(heroTiltInitialPos.x, heroTiltInitialPos.y, heroTiltInitialPos.z - 0.01f);
 							joystickBackground.GetComponent<SpriteRenderer>().enabled = true;
 							joystickTop.GetComponent<SpriteRenderer>().enabled = true;
 							break;
@@ -162,7 +162,7 @@ public class MovementController : MonoBehaviour
 		float offsetDistance = 0.3f;
 
 		//Focus in the positive axis
-		if (touchPos.y > heroTitlInitialPos.y + 0.2f) {
+		if (touchPos.y > heroTiltInitialPos.y + 0.2f) {
 			//Given the for following conditions are met, we can allow the top joystick button to continue moving
 			if ((joystickTop.transform.position.y < (joystickBackground.transform.position.y + 1))
 			    && (joystickTop.transform.position.y > (joystickBackground.transform.position.y - 1))) {
@@ -176,7 +176,7 @@ public class MovementController : MonoBehaviour
 			}
 		}
 		//Focus in the negative axis
-		else if (touchPos.y < heroTitlInitialPos.y - 0.2f) {
+		else if (touchPos.y < heroTiltInitialPos.y - 0.2f) {
 			//Given the for following conditions are met, we can allow the top joystick button to continue moving
 			if ((joystickTop.transform.position.y < (joystickBackground.transform.position.y + 1))
 			    && (joystickTop.transform.position.y > (joystickBackground.transform.position.y - 1))) {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class ZombieNormal : MonoBehaviour 
 {
 	public bool    	takeDamageFlag;
-	public Vector3 	takeDamangePushBackDist;
+	public Vector3 	takeDamagePushBackDist;
 	public int	   	poolIndexLoc;
 	public float   	walkSpeed;
 
@@ -67,7 +67,7 @@ public class ZombieNormal : MonoBehaviour
 		if (takeDamageFlag) 
 		{   
 			transform.position += Vector3.right * 10 * Time.deltaTime;   
-			if(transform.position.x >= takeDamangePushBackDist.x)
+			if(transform.position.x >= takeDamagePushBackDist.x)
 			{  
 				walkSpeed -= 0.5f;
 				zombieSprite.color = new Color(1, 1, 1, 1);
@@ -170,7 +170,7 @@ public class ZombieNormal : MonoBehaviour
 		else
 		{
 			takeDamageFlag = true;
-			takeDamangePushBackDist = pushBackDistance;						
+			takeDamagePushBackDist = pushBackDistance;						
 		}
 	}
 

@@ -28,7 +28,7 @@ public class PlayerController : MonoBehaviour
     public bool gameOver = false;
     private GameController gameController;
     private WeaponSpecialHandler weaponSpecialHandler;
-    private Vector3 heroTitlInitialPos;
+    private Vector3 heroTiltInitialPos;
     private PoolHandler poolHandler;
     private int stationaryTime = 0;
 
@@ -586,10 +586,10 @@ public class PlayerController : MonoBehaviour
 
     public void pickupJutsuScroll(GameObject jutsuGameObj, float delay = 0)
     {
-        StartCoroutine(pickupJutsuScrollInum(jutsuGameObj, delay));
+        StartCoroutine(pickupJutsuScrollIEnum(jutsuGameObj, delay));
     }
 
-    private IEnumerator pickupJutsuScrollInum(GameObject jutsuGameObj, float delay)
+    private IEnumerator pickupJutsuScrollIEnum(GameObject jutsuGameObj, float delay)
     {
         yield return new WaitForSeconds(delay);
 

@@ -37,12 +37,12 @@ public class WeaponSpecialHandler : MonoBehaviour {
 		initialSetupScript = GameObject.FindGameObjectWithTag ("GameController").GetComponent<InitialSetup> ();
 		gameCtrlScript = GameObject.FindGameObjectWithTag ("GameController").GetComponent<GameController> ();
 
-		weaponSpecialAttackImage = (Image)transform.GetComponent <Image>();
-		weaponSpecialBtn = (Button)transform.Find ("Button").GetComponent<Button>();
+		weaponSpecialAttackImage = transform.GetComponent <Image>();
+		weaponSpecialBtn = transform.Find ("Button").GetComponent<Button>();
 
 		playerObj = GameObject.FindGameObjectWithTag ("Player");
 		playerCtrlScript = playerObj.GetComponent<PlayerController> ();
-		cdSlider = (Slider)transform.Find("Slider").GetComponent<Slider>();
+		cdSlider = transform.Find("Slider").GetComponent<Slider>();
 	}
 
 	void Update() {

@@ -113,36 +113,36 @@ public class MovementController : MonoBehaviour
 		//This statement accomplishes relative depth, and also fixes the jump in position as the hero goes up on the z-index
 		if (direction == 1) {
 			//To correct the depth orientation on the Y axis
-			finalPosition.y = (float)offsetDistance / 6;
+			finalPosition.y = offsetDistance / 6;
 			//To move back on the Z axis to make it look deep
-			finalPosition.z = (float)offsetDistance / 12;
+			finalPosition.z = offsetDistance / 12;
 			heroGameObj.transform.Translate(0, finalPosition.y, finalPosition.z);
 		}
 
 		//Used to apply changes on the z-depth as it goes further down
 		else if (direction == -1) {
 			//To correct the depth orientation on the Y axis
-			finalPosition.y = (float)-offsetDistance / 6;
+			finalPosition.y = -offsetDistance / 6;
 			//To move back on the Z axis to make it look deep
-			finalPosition.z = (float)-offsetDistance / 12;
+			finalPosition.z = -offsetDistance / 12;
 			heroGameObj.transform.Translate(0, finalPosition.y, finalPosition.z);
 		}
 
 		//Used to apply changes on the z-depth as it goes further up
 		else if (direction == 2) {
 			//To correct the depth orientation on the Y axis
-			finalPosition.y = (float)offsetDistance / 3;
+			finalPosition.y = offsetDistance / 3;
 			//To move back on the Z axis to make it look deep
-			finalPosition.z = (float)offsetDistance / 6;
+			finalPosition.z = offsetDistance / 6;
 			heroGameObj.transform.Translate(0, finalPosition.y, finalPosition.z);
 		}
 		
 		//Used to apply changes on the z-depth as it goes further down
 		else if (direction == -2) {
 			//To correct the depth orientation on the Y axis
-			finalPosition.y = (float)-offsetDistance / 3;
+			finalPosition.y = -offsetDistance / 3;
 			//To move back on the Z axis to make it look deep
-			finalPosition.z = (float)-offsetDistance / 6;
+			finalPosition.z = -offsetDistance / 6;
 			heroGameObj.transform.Translate(0, finalPosition.y, finalPosition.z);
 		} 
 
@@ -155,7 +155,7 @@ public class MovementController : MonoBehaviour
 	 */
 	public void joystickMovementHandler(Touch touchPosRaw) {
 
-		Vector2 touchPos = (Vector2) Camera.main.ScreenToWorldPoint(touchPosRaw.position);
+		Vector2 touchPos = Camera.main.ScreenToWorldPoint(touchPosRaw.position);
 		
 		Vector2 delta = touchPosRaw.deltaPosition;
 		float errorMarginInFactor = 0.05f;

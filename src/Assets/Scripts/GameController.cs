@@ -520,7 +520,7 @@ public class GameController : MonoBehaviour {
 			}
 			while(scoreHandlerScript.distanceTravelled > 400){
 				if(spawnWait >= 0.30f){
-					spawnWait -= audioMainVolumeUp;
+					spawnWait -= 0.05f;
 					yield return new WaitForSeconds(interval);	
 				} else {
 					yield break;
